@@ -9,7 +9,7 @@ namespace ManagementPolicyProducer
 
     public partial class Main : Form
     {
-        private void conditionButton_Click(object sender, EventArgs e)
+        internal void conditionButton_Click(object sender, EventArgs e)
         {
             // The row's first three cells hold the object, user and action labels. The button's
             // Tag carries the policy type.
@@ -22,8 +22,8 @@ namespace ManagementPolicyProducer
             string polType = ((Button)sender).Tag.ToString();
             // This instance serves only as the search key for Find. The stored policy p is the one
             // that gets updated.
-            Policy policy = new Policy(user, this.pObjectType, mObject, action, polType);
-            Policy p = this.DomainPolicies.Find(delegate(Policy po) {
+            Policy policy = new Policy(mObject, this.pObjectType, user, action, polType);
+            Policy p = this.intDomainSpec.InterDomainPolicies.Find(delegate(Policy po) {
                 return po == policy;
             });
             List<string> Paths = new List<string>();
@@ -38,7 +38,7 @@ namespace ManagementPolicyProducer
             }
         }
 
-        private void locationAssignment_Click(object sender, EventArgs e)
+        internal void locationAssignment_Click(object sender, EventArgs e)
         {
             Button button = (Button)sender;
             this.table.GetColumn(button);
@@ -47,8 +47,8 @@ namespace ManagementPolicyProducer
             string user = ((Label)this.table.GetControlFromPosition(1, row)).Text;
             string action = ((Label)this.table.GetControlFromPosition(2, row)).Text;
             string polType = ((Button)sender).Tag.ToString();
-            Policy policy = new Policy(user, this.pObjectType, mObject, action, polType);
-            Policy p = this.DomainPolicies.Find(delegate(Policy po) {
+            Policy policy = new Policy(mObject, this.pObjectType, user, action, polType);
+            Policy p = this.intDomainSpec.InterDomainPolicies.Find(delegate(Policy po) {
                 return po == policy;
             });
             // The button label records the state. "Add Location Formula" means no formula is
@@ -62,7 +62,7 @@ namespace ManagementPolicyProducer
             {
                 List<string> Paths = new List<string>();
                 Paths.Add(this.ActiveDirectory.Nodes[0].Nodes[0].Text);
-                ManagementPolicyProducer.Add_New_Element.SelectLocationFormula formula = new ManagementPolicyProducer.Add_New_Element.SelectLocationFormula(this.allDomainFormulas, this.ActiveDirectory, this.Object_Tree, this.Role_Tree, Paths, mObject, user, this.pObjectType);
+                ManagementPolicyProducer.Add_New_Element.SelectLocationFormula formula = new ManagementPolicyProducer.Add_New_Element.SelectLocationFormula(this.allInterDomainFormulas, this.ActiveDirectory, this.Object_Tree, this.Role_Tree, Paths, mObject, user, this.pObjectType);
                 formula.ShowDialog();
                 if (formula.isFormulaComplete)
                 {
@@ -200,7 +200,7 @@ namespace ManagementPolicyProducer
         private void initializeInterDomainService()
         {
             this.InterDomainServices = new List<service>();
-            this.authType.SelectedIndex = -1;
+            this.authType2.SelectedIndex = -1;
             this.intDomainSpec.mService = new service(1);
             this.pDomains2.Items.Clear();
             this.pHosts2.Items.Clear();
@@ -528,7 +528,7 @@ namespace ManagementPolicyProducer
                                 MessageBox.Show(this, "Specified element cannot be directly inserted into Host Type", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                         }
-                        else if (this.subDomainList.SelectedItem.GetType().Name.Equals("Users"))
+                        else if (this.subDomainList.SelectedItem.GetType().Name.Equals("User"))
                         {
                             MessageBox.Show(this, " Specified element cannot be directly inserted into User Type", "Warning", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         }
@@ -650,7 +650,7 @@ namespace ManagementPolicyProducer
                 this.domList.Items.Clear();
                 this.subDomainList.Items.Clear();
                 this.subHost.Items.Clear();
-                this.formulaName2.Text = "";
+                this.formulaName.Text = "";
                 this.locationUserNumber = this.locationObjectNumber = this.locationHostNumber = this.locationDomainNumber = 0;
             }
         }
