@@ -122,13 +122,12 @@ namespace ManagementPolicyProducer
                 MatchedRoleList.Add(new MatchedRoles(interDomainRole));
                 index = MatchedRoleList.Count - 1;
             }
-            string domain = ((SystemDefinitionFile)main.foreignDomains.SelectedItem).name;
             while (foreignDomainRoles.SelectedItems.Count > 0)
             {
                 roleMatch role = (roleMatch)foreignDomainRoles.SelectedItems[0];
                 role.ismatched = true;
                 role.matchedRoleName = interDomainRole;
-                MatchedRoleList[index].Roles.Add(new SimpleRole(domain, role.roleName));
+                MatchedRoleList[index].Roles.Add(new SimpleRole(((SystemDefinitionFile)main.foreignDomains.SelectedItem).name, role.roleName));
                 foreignDomainRoles.Items.Remove(role);
             }
             getMatchedRoles(interDomainRole);
@@ -274,20 +273,20 @@ namespace ManagementPolicyProducer
                     label.AutoSize = true;
                     table.Controls.Add(label, j, i);
                 }
-                Button location = new Button();
-                location.Text = policy.mappedVersionOfFormula.Length > 0 ? "View Formula" : "Add Location Formula";
-                location.Tag = policy.relatedService;
-                location.AutoSize = true;
-                location.Click += new EventHandler(main.locationAssignment_Click);
-                table.Controls.Add(location, 3, i);
-                Button condition = new Button();
-                condition.Text = policy.conditions.Count > 0 ? "View/Add Condition" : "Add Condition";
-                condition.Tag = policy.relatedService;
-                condition.AutoSize = true;
-                condition.Click += new EventHandler(main.conditionButton_Click);
-                table.Controls.Add(condition, 4, i);
+                addTableButton(policy.mappedVersionOfFormula.Length > 0 ? "View Formula" : "Add Location Formula", policy, main.locationAssignment_Click, 3, i);
+                addTableButton(policy.conditions.Count > 0 ? "View/Add Condition" : "Add Condition", policy, main.conditionButton_Click, 4, i);
             }
             table.ResumeLayout();
+        }
+
+        private void addTableButton(string text, Policy policy, EventHandler click, int column, int row)
+        {
+            Button button = new Button();
+            button.Text = text;
+            button.Tag = policy.relatedService;
+            button.AutoSize = true;
+            button.Click += click;
+            main.table.Controls.Add(button, column, row);
         }
     }
 }

@@ -273,7 +273,7 @@ namespace ManagementPolicyProducer
             this.table.ColumnCount = 5;
             this.table.AutoScroll = true;
 
-            this.ClientSize = new System.Drawing.Size(920, 560);
+            this.ClientSize = new System.Drawing.Size(920, 600);
             this.Controls.Add(this.DomainTab);
             this.Controls.Add(this.interDomainTab);
             this.Controls.Add(this.saveConfiguration);

@@ -694,7 +694,7 @@ namespace ManagementPolicyProducer
             {
                 m_StreamWriter.Write("|" + ((SystemDefinitionFile)this.foreignDomains.Items[j]).name + " ");
             }
-            m_StreamWriter.Write("| Interdomain.");
+            m_StreamWriter.Write("| Interdomain.\n");
 
             writeTreeToFile(this.interDomainRoleHierarchy, m_StreamWriter, 8);
 

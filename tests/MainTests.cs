@@ -93,7 +93,7 @@ namespace ManagementPolicyProducer.Tests
             Assert.Contains("(report,Document)::", domain);
             Assert.Contains("(Document,Object)::", domain);
             string interDomain = File.ReadAllText(Path.Combine(dir, "InterDomainSpecification.v"));
-            Assert.Contains("|LocalDomain | Interdomain.", interDomain);
+            Assert.Contains("|LocalDomain | Interdomain.\nDefinition Roles_Relation", interDomain);
             Assert.Contains("(Employee,Auditor)::\nnil.", interDomain);
             Assert.Contains("(report,Auditor (Signed_Action plus read))::\nnil.", File.ReadAllText(Path.Combine(dir, "Policy.v")));
         }

@@ -36,6 +36,7 @@ namespace ManagementPolicyProducer.Add_New_Element
             this.requestButton.Text = "Request";
             this.requestButton.Click += new System.EventHandler(this.requestButton_Click);
             this.answer.SetBounds(10, 45, 460, 40);
+            this.answer.Text = "Choose a domain, one of its roles, an object and an action.";
             this.ClientSize = new System.Drawing.Size(570, 90);
             this.Controls.AddRange(new System.Windows.Forms.Control[] { this.domainBox, this.roleBox, this.objectBox, this.actionBox, this.requestButton, this.answer });
             this.Text = "Request Permission";
