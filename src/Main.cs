@@ -564,6 +564,7 @@ namespace ManagementPolicyProducer
             else
             {
                 this.nameError.Visible = false;
+                this.mInterDomainLocationFormula.name = this.formulaName.Text;
                 // The stored formula keeps this object. A new one is created at once, so edits
                 // made afterwards do not change the stored formula.
                 this.allDomainFormulas.Add(this.mInterDomainLocationFormula);
@@ -719,7 +720,7 @@ namespace ManagementPolicyProducer
             for (int j = 0; j < this.DomainPolicies.Count; j++)
             {
                 Policy p = this.DomainPolicies[j];
-                m_StreamWriter.Write("(authorisation" + p.mobject + " " + p.user);
+                m_StreamWriter.Write("(authorisation " + p.mobject + " " + p.user);
                 System.String content = " (Signed_Action plus " + p.action + "))::\n";
                 m_StreamWriter.Write(content);
             }
@@ -801,7 +802,7 @@ namespace ManagementPolicyProducer
             }
             else if (type == USER_DOMAIN_MATCH)
             {
-                sw.Write("Inductive Enrolled_Domain_User_Relation : set (User_Name * Domains) := \n");
+                sw.Write("Definition Enrolled_Domain_User_Relation : set (User_Name * Domains) := \n");
                 visitChildNodes(tree.Nodes[0].Nodes[0].Nodes[0], sw, type);
                 sw.Write("nil.\n");
             }

@@ -38,8 +38,10 @@ namespace ManagementPolicyProducer
         public static bool operator ==(Policy point1, Policy point2)/// Equality operator
         {
             // Equality compares only mobject, user, action and relatedService; pot, formula,
-            // conditions and mappedVersionOfFormula play no part. Any null operand or null one of
-            // these four fields throws a NullReferenceException.
+            // conditions and mappedVersionOfFormula play no part. A null operand equals only null;
+            // a null one of these four fields throws a NullReferenceException.
+            if (ReferenceEquals(point1, null) || ReferenceEquals(point2, null))
+                return ReferenceEquals(point1, point2);
             if (point1.mobject.Equals(point2.mobject) && point1.user.Equals(point2.user) && point1.action.Equals(point2.action) && point1.relatedService.Equals(point2.relatedService))
                 return true;
             else
@@ -48,13 +50,8 @@ namespace ManagementPolicyProducer
         /// Inequality operator. Required by C#, as we overloaded the the 'equality operator'.
         public static bool operator !=(Policy point1, Policy point2)
         {
-            // This operator never compares the two policies: it returns true whenever point1 has a
-            // non-empty user, object and action, and ignores point2 entirely. So a != b is not the
-            // negation of a == b.
-            if (point1.user.Length > 0 && point1.mobject.Length > 0 && point1.action.Length > 0)
-                return true;
-            else
-                return false;
+            // a != b is the negation of a == b.
+            return !(point1 == point2);
         }
     }
 

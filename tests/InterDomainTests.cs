@@ -77,6 +77,8 @@ namespace ManagementPolicyProducer.Tests
             Policy policy = main.intDomainSpec.InterDomainPolicies.Single();
             Assert.Equal(new[] { "report", "Auditor", "read", "Files" }, new[] { policy.mobject, policy.user, policy.action, policy.relatedService });
             Assert.Equal(PolicyObjectType.OBJECT, policy.pot);
+            Assert.False(policy != new Policy("report", PolicyObjectType.OBJECT, "Auditor", "read", "Files"));
+            Assert.False(policy == null);
             main.permissionObject2.SelectedIndex = -1;
             main.permissionObject2.SelectedIndex = 0;
             Assert.True(Ui.Box(main, "Auditor", "read").Checked);

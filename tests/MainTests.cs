@@ -89,7 +89,7 @@ namespace ManagementPolicyProducer.Tests
             string domain = File.ReadAllText(Path.Combine(dir, "DomainSpecification.v"));
             Assert.Contains("Inductive User_Name : Set :=\n|alice|bob.", domain);
             Assert.Contains("(alice,Manager)::", domain);
-            Assert.Contains("(bob,LocalDomain)::", domain);
+            Assert.Contains("Definition Enrolled_Domain_User_Relation : set (User_Name * Domains) := \n(alice,LocalDomain)::", domain);
             Assert.Contains("(report,Document)::", domain);
             Assert.Contains("(Document,Object)::", domain);
             string interDomain = File.ReadAllText(Path.Combine(dir, "InterDomainSpecification.v"));
