@@ -8,7 +8,7 @@ namespace ManagementPolicyProducer
         static int INTERDOMAINSERVICE = 9;
         /// <summary>
         /// Both are private static and not readonly, so any code in Main can change them at run
-        /// time; nothing shown here reads them.
+        /// time; only INTERDOMAINSERVICE is read.
         /// </summary>
         static int DOMAINSERVICE = 10;
         const int USER_DOMAIN_MATCH = 11;
