@@ -7,7 +7,7 @@ namespace ManagementPolicyProducer
 {
     /// <summary>
     /// Links one user, one action and one managed object to a service, with an optional location
-    /// formula and list of conditions. No Equals or GetHashCode override is shown, so hashed
+    /// formula and list of conditions. There is no Equals or GetHashCode override, so hashed
     /// collections do not use the == below.
     /// </summary>
     public class Policy
@@ -35,23 +35,23 @@ namespace ManagementPolicyProducer
             relatedService = service;
         }
 
-        public static bool operator ==(Policy point1, Policy point2)/// Equality operator
+        public static bool operator ==(Policy policy1, Policy policy2)/// Equality operator
         {
             // Equality compares only mobject, user, action and relatedService; pot, formula,
             // conditions and mappedVersionOfFormula play no part. A null operand equals only null;
             // a null one of these four fields throws a NullReferenceException.
-            if (ReferenceEquals(point1, null) || ReferenceEquals(point2, null))
-                return ReferenceEquals(point1, point2);
-            if (point1.mobject.Equals(point2.mobject) && point1.user.Equals(point2.user) && point1.action.Equals(point2.action) && point1.relatedService.Equals(point2.relatedService))
+            if (ReferenceEquals(policy1, null) || ReferenceEquals(policy2, null))
+                return ReferenceEquals(policy1, policy2);
+            if (policy1.mobject.Equals(policy2.mobject) && policy1.user.Equals(policy2.user) && policy1.action.Equals(policy2.action) && policy1.relatedService.Equals(policy2.relatedService))
                 return true;
             else
                 return false;
         }
         /// Inequality operator. Required by C#, as we overloaded the the 'equality operator'.
-        public static bool operator !=(Policy point1, Policy point2)
+        public static bool operator !=(Policy policy1, Policy policy2)
         {
             // a != b is the negation of a == b.
-            return !(point1 == point2);
+            return !(policy1 == policy2);
         }
     }
 
