@@ -14,12 +14,11 @@ namespace ManagementPolicyProducer
             // The row's first three cells hold the object, user and action labels. The button's
             // Tag carries the policy type.
             Button button = (Button)sender;
-            this.table.GetColumn(button);
             int row = this.table.GetRow(button);
             string mObject = ((Label)this.table.GetControlFromPosition(0, row)).Text;
             string user = ((Label)this.table.GetControlFromPosition(1, row)).Text;
             string action = ((Label)this.table.GetControlFromPosition(2, row)).Text;
-            string polType = ((Button)sender).Tag.ToString();
+            string polType = button.Tag.ToString();
             // This instance serves only as the search key for Find. The stored policy p is the one
             // that gets updated.
             Policy policy = new Policy(mObject, this.pObjectType, user, action, polType);
@@ -41,12 +40,11 @@ namespace ManagementPolicyProducer
         internal void locationAssignment_Click(object sender, EventArgs e)
         {
             Button button = (Button)sender;
-            this.table.GetColumn(button);
             int row = this.table.GetRow(button);
             string mObject = ((Label)this.table.GetControlFromPosition(0, row)).Text;
             string user = ((Label)this.table.GetControlFromPosition(1, row)).Text;
             string action = ((Label)this.table.GetControlFromPosition(2, row)).Text;
-            string polType = ((Button)sender).Tag.ToString();
+            string polType = button.Tag.ToString();
             Policy policy = new Policy(mObject, this.pObjectType, user, action, polType);
             Policy p = this.intDomainSpec.InterDomainPolicies.Find(delegate(Policy po) {
                 return po == policy;
@@ -247,10 +245,9 @@ namespace ManagementPolicyProducer
 
         private void addService2_Click(object sender, EventArgs e)
         {
-            bool flag = this.intDomainSpec.addCurrentServiceToServiceList(this.serviceName2.Text, this.InterDomainServices, this.AllServicesList, this.permissionServices2);
             // A false result resets the service editor. On true, the current inputs stay as
             // entered.
-            if (!flag)
+            if (!this.intDomainSpec.addCurrentServiceToServiceList(this.serviceName2.Text, this.InterDomainServices, this.AllServicesList, this.permissionServices2))
             {
                 this.initializeInterDomainService();
             }
@@ -292,21 +289,21 @@ namespace ManagementPolicyProducer
                 {
                     formulaText.AppendText(" | ");
                 }
-                formulaText.AppendText(string.Concat(new object[] { mFormula.domains[i].name, "[" }));
+                formulaText.AppendText(mFormula.domains[i].name + "[");
                 for (int j = 0; j < mFormula.domains[i].hosts.Count; j++)
                 {
                     if (j > 0)
                     {
                         formulaText.AppendText(" | ");
                     }
-                    formulaText.AppendText(string.Concat(new object[] { mFormula.domains[i].hosts[j].name, "[" }));
+                    formulaText.AppendText(mFormula.domains[i].hosts[j].name + "[");
                     for (int m = 0; m < mFormula.domains[i].hosts[j].objects.Count; m++)
                     {
                         if (m > 0)
                         {
                             formulaText.AppendText(" | ");
                         }
-                        formulaText.AppendText(string.Concat(new object[] { mFormula.domains[i].hosts[j].objects[m].name, "[ ]" }));
+                        formulaText.AppendText(mFormula.domains[i].hosts[j].objects[m].name + "[ ]");
                     }
                     for (int n = 0; n < mFormula.domains[i].hosts[j].users.Count; n++)
                     {
@@ -316,7 +313,7 @@ namespace ManagementPolicyProducer
                         {
                             formulaText.AppendText(" | ");
                         }
-                        formulaText.AppendText(string.Concat(new object[] { mFormula.domains[i].hosts[j].users[n].name, "[ ]" }));
+                        formulaText.AppendText(mFormula.domains[i].hosts[j].users[n].name + "[ ]");
                     }
                     formulaText.AppendText(" ]");
                 }
@@ -328,7 +325,7 @@ namespace ManagementPolicyProducer
                     {
                         formulaText.AppendText(" | ");
                     }
-                    formulaText.AppendText(string.Concat(new object[] { mFormula.domains[i].users[k].name, "[ ]" }));
+                    formulaText.AppendText(mFormula.domains[i].users[k].name + "[ ]");
                 }
                 formulaText.AppendText(" ]");
             }
@@ -707,7 +704,7 @@ namespace ManagementPolicyProducer
                 {
                     // Each pair is a foreign role with the interdomain role it is matched to.
                     // Pairs are joined with "::" and the list ends with "nil.".
-                    m_StreamWriter.Write(string.Concat(new object[] { "(", roleList.Roles[m].RoleName, ",", roleList.name, ")::\n" }));
+                    m_StreamWriter.Write("(" + roleList.Roles[m].RoleName + "," + roleList.name + ")::\n");
                 }
             }
             m_StreamWriter.Write("nil.\n");
@@ -817,7 +814,7 @@ namespace ManagementPolicyProducer
             // identifier. A node without a Tag is an object name.
             if ((type == 4) && (node.Tag != null))
             {
-                sw.Write("|" + (string)node.Tag);
+                sw.Write("|" + node.Tag);
             }
             else if ((type == 3) && (node.Tag == null))
             {
@@ -827,11 +824,11 @@ namespace ManagementPolicyProducer
             {
                 // The object is paired with its parent's type Tag. So every untagged node reached,
                 // including the start node, needs a parent.
-                sw.Write("(" + node.Text + "," + (string)node.Parent.Tag + ")::\n");
+                sw.Write("(" + node.Text + "," + node.Parent.Tag + ")::\n");
             }
             else if ((type == 9) && (node.Tag != null) && (node.Parent != null))
             {
-                sw.Write("(" + (string)node.Tag + "," + (string)node.Parent.Tag + ")::\n");
+                sw.Write("(" + node.Tag + "," + node.Parent.Tag + ")::\n");
             }
             else if ((type == 2) && (node.Nodes.Count == 0))
             {
@@ -866,7 +863,7 @@ namespace ManagementPolicyProducer
         {
             try
             {
-                String startPath = Application.StartupPath.ToString();
+                String startPath = Application.StartupPath;
                 ProcessStartInfo info = new ProcessStartInfo();
                 info.WorkingDirectory = startPath;
                 info.FileName = "Help.doc";
