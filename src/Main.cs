@@ -12,16 +12,16 @@ namespace ManagementPolicyProducer
         internal void conditionButton_Click(object sender, EventArgs e)
         {
             // The row's first three cells hold the object, user and action labels. The button's
-            // Tag carries the policy type.
+            // Tag carries the policy's service.
             Button button = (Button)sender;
             int row = this.table.GetRow(button);
             string mObject = ((Label)this.table.GetControlFromPosition(0, row)).Text;
             string user = ((Label)this.table.GetControlFromPosition(1, row)).Text;
             string action = ((Label)this.table.GetControlFromPosition(2, row)).Text;
-            string polType = button.Tag.ToString();
+            string relatedService = button.Tag.ToString();
             // This instance serves only as the search key for Find. The stored policy p is the one
             // that gets updated.
-            Policy policy = new Policy(mObject, this.pObjectType, user, action, polType);
+            Policy policy = new Policy(mObject, this.pObjectType, user, action, relatedService);
             Policy p = this.intDomainSpec.InterDomainPolicies.Find(delegate(Policy po) {
                 return po == policy;
             });
@@ -44,8 +44,8 @@ namespace ManagementPolicyProducer
             string mObject = ((Label)this.table.GetControlFromPosition(0, row)).Text;
             string user = ((Label)this.table.GetControlFromPosition(1, row)).Text;
             string action = ((Label)this.table.GetControlFromPosition(2, row)).Text;
-            string polType = button.Tag.ToString();
-            Policy policy = new Policy(mObject, this.pObjectType, user, action, polType);
+            string relatedService = button.Tag.ToString();
+            Policy policy = new Policy(mObject, this.pObjectType, user, action, relatedService);
             Policy p = this.intDomainSpec.InterDomainPolicies.Find(delegate(Policy po) {
                 return po == policy;
             });
@@ -457,10 +457,10 @@ namespace ManagementPolicyProducer
                             this.locationHostNumber++;
                             item.name = "Host" + this.locationHostNumber;
                             item.relatedDomain = ((Domain)this.domList.SelectedItem).name;
-                            Domain domain3 = this.mInterDomainLocationFormula.domains.Find(dom => dom.name.Equals(((Domain)this.domList.SelectedItem).name));
-                            if (domain3.name != null)
+                            Domain targetDomain = this.mInterDomainLocationFormula.domains.Find(dom => dom.name.Equals(((Domain)this.domList.SelectedItem).name));
+                            if (targetDomain.name != null)
                             {
-                                domain3.hosts.Add(item);
+                                targetDomain.hosts.Add(item);
                             }
                         }
                         else if (this.userButton.Checked)
@@ -469,11 +469,11 @@ namespace ManagementPolicyProducer
                             this.locationUserNumber++;
                             user.relatedHost = "";
                             user.relatedDomain = ((Domain)this.domList.SelectedItem).name;
-                            Domain domain4 = this.mInterDomainLocationFormula.domains.Find(dom => (dom.name.Equals(((Domain)this.domList.SelectedItem).name)));
+                            Domain targetDomain = this.mInterDomainLocationFormula.domains.Find(dom => (dom.name.Equals(((Domain)this.domList.SelectedItem).name)));
                             user.name = "User" + this.locationUserNumber;
-                            if (domain4.name != null)
+                            if (targetDomain.name != null)
                             {
-                                domain4.users.Add(user);
+                                targetDomain.users.Add(user);
                             }
                         }
                         else if (this.objectButton.Checked)
@@ -496,28 +496,28 @@ namespace ManagementPolicyProducer
                             if (this.userButton.Checked)
                             {
                                 this.locationUserNumber++;
-                                User user2 = new User();
-                                user2.name = "User" + this.locationUserNumber;
-                                user2.relatedHost = selectedHost.name;
-                                user2.relatedDomain = selectedHost.relatedDomain;
-                                Domain domain5 = this.mInterDomainLocationFormula.domains.Find(dom => dom.name.Equals(selectedHost.relatedDomain));
-                                Host host2 = domain5.hosts.Find(hst => hst.name.Equals(selectedHost.name));
-                                if (host2.name != null)
+                                User hostUser = new User();
+                                hostUser.name = "User" + this.locationUserNumber;
+                                hostUser.relatedHost = selectedHost.name;
+                                hostUser.relatedDomain = selectedHost.relatedDomain;
+                                Domain hostDomain = this.mInterDomainLocationFormula.domains.Find(dom => dom.name.Equals(selectedHost.relatedDomain));
+                                Host targetHost = hostDomain.hosts.Find(hst => hst.name.Equals(selectedHost.name));
+                                if (targetHost.name != null)
                                 {
-                                    host2.users.Add(user2);
+                                    targetHost.users.Add(hostUser);
                                 }
                             }
                             else if (this.objectButton.Checked)
                             {
                                 this.locationObjectNumber++;
-                                Object object2 = new Object();
-                                object2.name = "Object" + this.locationObjectNumber;
-                                object2.relatedHost = selectedHost.name;
-                                Domain domain6 = this.mInterDomainLocationFormula.domains.Find(dom => dom.name.Equals(selectedHost.relatedDomain));
-                                Host host3 = domain6.hosts.Find(hst => hst.name.Equals(selectedHost.name));
-                                if (host3.name != null)
+                                Object hostObject = new Object();
+                                hostObject.name = "Object" + this.locationObjectNumber;
+                                hostObject.relatedHost = selectedHost.name;
+                                Domain hostDomain = this.mInterDomainLocationFormula.domains.Find(dom => dom.name.Equals(selectedHost.relatedDomain));
+                                Host targetHost = hostDomain.hosts.Find(hst => hst.name.Equals(selectedHost.name));
+                                if (targetHost.name != null)
                                 {
-                                    host3.objects.Add(object2);
+                                    targetHost.objects.Add(hostObject);
                                 }
                             }
                             else
