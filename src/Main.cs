@@ -718,8 +718,7 @@ namespace ManagementPolicyProducer
             {
                 Policy p = this.DomainPolicies[j];
                 m_StreamWriter.Write("(authorisation " + p.mobject + " " + p.user);
-                System.String content = " (Signed_Action plus " + p.action + "))::\n";
-                m_StreamWriter.Write(content);
+                m_StreamWriter.Write(" (Signed_Action plus " + p.action + "))::\n");
             }
 
             for (int j = 0; j < this.intDomainSpec.InterDomainPolicies.Count; j++)
